@@ -12,9 +12,6 @@ public class Ninja : MonoBehaviour {
 		bool horizontal = Input.GetKeyDown(KeyCode.DownArrow);
 		bool vertical = Input.GetKeyDown (KeyCode.Space);
 
-		// Both actions share the Space key; the DownArrow reading is discarded.
-		horizontal = vertical;
-
 		if (horizontal)
 			ChangeLane ();
 
@@ -60,7 +57,7 @@ public class Ninja : MonoBehaviour {
 		Gizmos.DrawLine(point2, point1);
 
 		Gizmos.color = Color.green;
-		point2 += Vector3.right * slashRange;
+		point2 = point1 + Vector3.right * slashRange;
 		Gizmos.DrawLine(point1,point2);
 
 		Gizmos.color = Color.blue;

@@ -16,9 +16,7 @@ public class SongPlayer : MonoBehaviour
         song = new Song();
         song.Play();
 
-        // Song.length counts steps, yet this loop treats it as measures, drawing four lines per
-        // unit.
-        for (int i = 0; i < song.length; i++)
+        for (int i = 0; i * 16 < song.length; i++)
         {
             for(int qbit = 0; qbit < 4; qbit++)
             {
