@@ -9,13 +9,13 @@ public class Ninja : MonoBehaviour {
 
 	// Update is called once per frame
 	public void Update () {
-		bool horizontal = Input.GetKeyDown(KeyCode.DownArrow);
-		bool vertical = Input.GetKeyDown (KeyCode.Space);
+		bool lanePressed = Input.GetKeyDown(KeyCode.DownArrow);
+		bool slashPressed = Input.GetKeyDown (KeyCode.Space);
 
-		if (horizontal)
+		if (lanePressed)
 			ChangeLane ();
 
-		if (vertical)
+		if (slashPressed)
 			SlashLane ();
 
 	}
