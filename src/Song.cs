@@ -31,14 +31,14 @@ public class BeatEventProto : BeatEvent
     public override void OnSongStart()
     {
         Debug.Log("GOGOGO");
-        // Requires SongPlayer.i to be set first, so Play must run after SongPlayer.Awake assigns
-        // it.
-        t = GameObject.Instantiate(SongPlayer.i.beatPrefab, Vector3.zero, Quaternion.identity).transform;
-        speed = SongPlayer.i.qbitLength;
+        // Requires SongPlayer.instance to be set first, so Play must run after SongPlayer.Awake
+        // assigns it.
+        t = GameObject.Instantiate(SongPlayer.instance.beatPrefab, Vector3.zero, Quaternion.identity).transform;
+        speed = SongPlayer.instance.qbitLength;
         // X is the event's step times the per-step distance, so markers line up with the scrolling
         // grid; swap picks the upper lane.
         t.position = Vector3.right * speed * beat + Vector3.up * (swap ? 1.5f : -1.5f);
-        t.parent = SongPlayer.i.gameObject.transform;
+        t.parent = SongPlayer.instance.gameObject.transform;
     }
 
     public override void OnSongBeat()

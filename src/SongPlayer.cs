@@ -4,14 +4,14 @@ public class SongPlayer : MonoBehaviour
 {
     public Song song;
     float currentBeat;
-    public static SongPlayer i;
+    public static SongPlayer instance;
 
     public GameObject beatPrefab;
     public float qbitLength = 0.25f;
 
     public void Awake()
     {
-        i = this;
+        instance = this;
 
         song = new Song();
         song.Play();
