@@ -33,8 +33,8 @@ public class SongPlayer : MonoBehaviour
     public void Update()
     {
         // Steps advanced this frame: bpm/60 beats per second times four sixteenths per beat.
-        float currentTime = (song.bpm / 60f) * Time.deltaTime * 4f;
-        currentBeat += currentTime;
+        float beatsThisFrame = (song.bpm / 60f) * Time.deltaTime * 4f;
+        currentBeat += beatsThisFrame;
 
         // Loop so a long frame still fires every step it crossed.
         while(currentBeat >= 1f)
@@ -43,6 +43,6 @@ public class SongPlayer : MonoBehaviour
             song.Beat();
         }
 
-        transform.position += Vector3.left * currentTime * qbitLength;
+        transform.position += Vector3.left * beatsThisFrame * qbitLength;
     }
 }
