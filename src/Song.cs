@@ -67,8 +67,8 @@ public class Song
 
 
         int buildS = 0;
-        int dropS = 0;
         int bridgeS = 0;
+        int introS = 0;
         // Each pass is one 16-step measure; sections overlap, so one measure can receive events
         // from several patterns.
         for (int i = 0; i * 16 < length; i++)
@@ -82,7 +82,7 @@ public class Song
 
             if (intro)
             {
-                if (bridgeS == 0)
+                if (introS == 0)
                 {
                     events.Add(new BeatEventProto(BeatCalc(i, 0), true));
                     events.Add(new BeatEventProto(BeatCalc(i, 12), true));
@@ -92,7 +92,7 @@ public class Song
                 }
                 // Alternates the two intro measures independently of the build and bridge
                 // counters.
-                bridgeS = (bridgeS + 1) % 2;
+                introS = (introS + 1) % 2;
             }
 
             if (build)
@@ -125,7 +125,7 @@ public class Song
 
             if (bridge)
             {
-                if (dropS == 0)
+                if (bridgeS == 0)
                 {
                     events.Add(new BeatEventProto(BeatCalc(i, 7), true));
                     events.Add(new BeatEventProto(BeatCalc(i, 10), false));
@@ -138,7 +138,7 @@ public class Song
                     events.Add(new BeatEventProto(BeatCalc(i, 11), false));
                     events.Add(new BeatEventProto(BeatCalc(i, 14), true));
                 }
-                dropS = (dropS + 1) % 2;
+                bridgeS = (bridgeS + 1) % 2;
             }
 
         }
