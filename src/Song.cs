@@ -58,7 +58,6 @@ public class Song
     {
         bool intro = true;
         bool build = false;
-        bool drop = false;
         bool bridge = false;
 
 
